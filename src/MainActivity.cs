@@ -77,7 +77,7 @@ namespace Syvevo.ArcheryLife.Android
                 {
                     // "hybrid:UpdateLabel?textbox=hi" splits into function "UpdateLabel" and query
                     // "textbox=hi"; without a '?' the query is empty.
-                    var xpRequest = url.Substring(scheme.Length).Split('?');
+                    var xpRequest = url.Substring(scheme.Length).Split('?', 2);
                     string function = xpRequest[0];
 
                     var parameters = HttpUtility.ParseQueryString(xpRequest.Length > 1 ? xpRequest[1] : string.Empty);
