@@ -77,10 +77,10 @@ namespace Syvevo.ArcheryLife.Android
                 {
                     // "hybrid:UpdateLabel?textbox=hi" splits into function "UpdateLabel" and query
                     // "textbox=hi"; without a '?' the query is empty.
-                    var xpRequest = url.Substring(scheme.Length).Split('?', 2);
-                    string function = xpRequest[0];
+                    var parts = url.Substring(scheme.Length).Split('?', 2);
+                    string function = parts[0];
 
-                    var parameters = HttpUtility.ParseQueryString(xpRequest.Length > 1 ? xpRequest[1] : string.Empty);
+                    var parameters = HttpUtility.ParseQueryString(parts.Length > 1 ? parts[1] : string.Empty);
                     if (function == "UpdateLabel")
                     {
                         // A missing textbox key yields null, which formats as an empty quote.
